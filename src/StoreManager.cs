@@ -6,7 +6,9 @@ public enum FurnitureType
     Rug,
     Sofa,
     Bed,
-    Hat
+    Hat,
+    Laptop,
+    Lamp
 }
 
 /// <summary>
