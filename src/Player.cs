@@ -188,6 +188,10 @@ public class Player : MonoBehaviour
 			BlackOut.SetAmount(1.0f);
 			BlackOut.black_out = true;
 
+			// Ending the chat adds 50 held points, so it comes before they are zeroed and those 50
+			// are lost with the rest.
+			WordBattle.inst.FinishTheChat();
+
 			self_care_pts_held = 0;
 
 			// Teleport home and bank nothing: held points are zeroed before SetAtHome adds them to
@@ -198,10 +202,6 @@ public class Player : MonoBehaviour
 			// One second of forced black screen; UpdateDeath counts it down and blocks input until
 			// it runs out.
 			force_blackout = 1.0f;
-
-			// Ending the chat adds 50 held points after they were zeroed above, so those 50 are
-			// banked the next time the player arrives home.
-			WordBattle.inst.FinishTheChat();
 		}
 	}
 

@@ -129,7 +129,7 @@ public class WordBattle : MonoBehaviour
     {
         active = false;
 
-        // Every finished chat adds 50 held points, including the one cut short by a blackout.
+        // Every finished chat adds 50 held points; a blackout ends the chat before it zeroes them.
         Player.inst.self_care_pts_held += 50;
 
         curr_char = 0;
