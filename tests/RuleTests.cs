@@ -36,7 +36,7 @@ public class RuleTests : Play
     }
 
     [Fact]
-    public void RestIsFasterWithTheRugSofaAndBedAndTheHatSlowsTheDrain()
+    public void RestIsFasterWithTheRugAndBedAndTheHatSlowsTheDrain()
     {
         for (int i = 0; i < 20; i++) { Press(KeyCode.Alpha9); }
         GoOnline();
@@ -61,16 +61,8 @@ public class RuleTests : Play
         Assert.Equal(energy + 0.053f, Energy, 4);
 
         Press(KeyCode.W);
-        Hold(75, KeyCode.A);
+        Hold(49, KeyCode.A);
         Assert.False(scene.bed.activeSelf);
-        Hold(1);
-        Type("PUT YOUR FEET UP");
-        energy = Energy;
-        Hold(50);
-        Assert.Equal(energy + 0.023f, Energy, 4);
-
-        Press(KeyCode.W);
-        Hold(25, KeyCode.D);
         Assert.False(scene.hat.activeSelf);
         GoOut();
         Assert.True(scene.hat.activeInHierarchy);
