@@ -29,7 +29,6 @@ namespace UnityEngine
             Time.deltaTime = Time.fixedDeltaTime;
 
             Each(Wake);
-            Each(Begin);
             Send("FixedUpdate");
             Physics();
             Send("Update");
@@ -102,7 +101,12 @@ namespace UnityEngine
             }
         }
 
-        static void Send(string message, params object[] args) => Each(c => { Begin(c); Call(c, message, args); });
+        /// <summary>Components made since the last message get their Start first, all of them before any other call.</summary>
+        static void Send(string message, params object[] args)
+        {
+            Each(Begin);
+            Each(c => Call(c, message, args));
+        }
 
         static void Call(Component c, string message, params object[] args)
         {
