@@ -107,11 +107,12 @@ public class JobTests : Play
         Assert.Contains("convo_done", clips);
         Assert.Equal(GameState.Idle, GameFlow.inst.GetState());
         Assert.Equal(50, Player.inst.self_care_pts_held);
-        var lines = Chat(45);
+        Hold(15);
         Assert.Equal("50", scene.held.text);
+        var lines = Chat(30);
         Assert.True(person.transform.position.y > 1);
         Assert.True(person);
-        lines.AddRange(Chat(10));
+        lines.AddRange(Chat(25));
         Assert.False(person);
         string next = lines.FirstOrDefault() ?? WaitForLine();
         Assert.Equal(ThingsToSay.lines[(ThingsToSay.lines.IndexOf(line) + 1) % ThingsToSay.lines.Count], next);
