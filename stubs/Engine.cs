@@ -26,7 +26,6 @@ namespace UnityEngine
             held_before = held;
             held = new HashSet<KeyCode>(keys);
             played.Clear();
-            Time.deltaTime = Time.fixedDeltaTime;
 
             Each(Wake);
             Send("FixedUpdate");
@@ -185,7 +184,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime { get; internal set; } = 0.02f;
+        public static float deltaTime => fixedDeltaTime;
         public static float fixedDeltaTime => 0.02f;
         public static float time { get; internal set; }
     }
