@@ -54,7 +54,7 @@ public class JobTests : Play
         Assert.False(Player.inst.at_home);
         Assert.False(scene.house.activeSelf);
         Assert.True(scene.outside.activeSelf);
-        Assert.Equal(20, People);
+        Assert.Equal(20, People.Length);
         float energy = Energy;
         Hold(50);
         Assert.Equal(energy - 0.015f, Energy, 4);
@@ -68,7 +68,7 @@ public class JobTests : Play
         int held = WalkHome();
         Assert.True(held > 0);
         Hold(1);
-        Assert.Equal(0, People);
+        Assert.Equal(0, People.Length);
         Assert.True(scene.house.activeSelf);
         Assert.Equal(held, Player.inst.self_care_pts);
         Assert.Equal(0, Player.inst.self_care_pts_held);
@@ -84,8 +84,8 @@ public class JobTests : Play
         var clips = Hold(1);
         for (int i = 0; i < 5000 && GameFlow.inst.GetState() != GameState.Conversing; i++) { clips = Hold(1); }
         Assert.Contains("talk", clips);
-        Assert.Equal(20, People);
-        var person = PersonSpawner.inst.parent.transform.GetComponentsInChildren<Converser>().OrderBy(p => (p.transform.position - Position).magnitude).First();
+        Assert.Equal(20, People.Length);
+        var person = People.OrderBy(p => (p.transform.position - Position).magnitude).First();
         Hold(1);
         Assert.True(person.emoter.image.gameObject.activeSelf);
         string line = WaitForLine();

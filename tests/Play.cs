@@ -43,7 +43,7 @@ public abstract class Play
     protected static bool TextShows => WordBattle.inst.playertext.gameObject.activeSelf;
     protected static float Energy => Player.inst.GetEnergyLevel();
     protected static Vector3 Position => Player.inst.transform.position;
-    protected static int People => PersonSpawner.inst.parent.transform.GetComponentsInChildren<Converser>().Length;
+    protected static Converser[] People => PersonSpawner.inst.parent.transform.GetComponentsInChildren<Converser>();
 
     /// <summary>Walks out through the door and stops just outside.</summary>
     protected static void GoOut() => Hold(40, KeyCode.S).AddRange(Hold(1));
