@@ -108,8 +108,9 @@ public class WordBattle : MonoBehaviour
 
 	public void ClearObjectInteractPrompt()
 	{
-		// Putting curr_char at the end makes the input and difficulty updates return early.
-		curr_char = playerstring.Length;
+		// Putting curr_char at the end makes the input and difficulty updates return early. A
+		// finished chat leaves no string to clear.
+		curr_char = playerstring == null ? 0 : playerstring.Length;
 
 		active = false;
 		finished = true;
