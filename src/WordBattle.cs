@@ -131,7 +131,7 @@ public class WordBattle : MonoBehaviour
         active = false;
 
         // Every finished chat adds 50 held points; a blackout ends the chat before it zeroes them.
-        Player.inst.self_care_pts_held += 50;
+        Player.inst.self_care_pts_held += Constants.POINTS_PER_CONVO;
 
         curr_char = 0;
 		playerstring = null;
@@ -150,11 +150,11 @@ public class WordBattle : MonoBehaviour
             return;
         }
 
-		if (Player.inst.GetEnergyLevel() < 0.33f)
+		if (Player.inst.GetEnergyLevel() < Constants.SADNESS_THRESHOLD)
         {
             // Needs at least 0.5 s and more than 8 letters typed since the last scramble, then a
             // 1% chance per frame.
-            if (Time.time - last_randomise_time > 0.5f && chars_since_shuffle > 8)
+            if (Time.time - last_randomise_time > Constants.MIN_TIME_BETWEEN_RANDOMISES && chars_since_shuffle > Constants.MIN_CHARS_BETWEEN_SHUFFLES)
             {
                 if ( Random.value < 0.01f)
                 {
@@ -237,12 +237,12 @@ public class WordBattle : MonoBehaviour
                 // energy.
                 if ((int)KeyCode.A + key != i && Input.GetKeyDown((KeyCode)i))
                 {
-                    CameraControl.DoScreenshake(0.2f, 2.0f);
-                    errorcol_duration = 0.2f;
+                    CameraControl.DoScreenshake(Constants.TYPE_SCREENSHAKE_DURATION, Constants.TYPE_SCREENSHAKE_STRENGTH);
+                    errorcol_duration = Constants.TYPE_ERROR_COLFLASH_DURATION;
 
-                    Player.inst.self_care_pts_held = Mathf.Max(Player.inst.self_care_pts_held - 5, 0);
+                    Player.inst.self_care_pts_held = Mathf.Max(Player.inst.self_care_pts_held - Constants.TYPE_ERROR_POINT_PENALTY, 0);
 
-                    Player.inst.ChangeEnergy(-0.005f);
+                    Player.inst.ChangeEnergy(-Constants.TYPE_ERROR_ENERGY_LOSS);
                     SfxPlayer.inst.PlayTypingFuckUpNoise();
                 }
             }
@@ -257,7 +257,7 @@ public class WordBattle : MonoBehaviour
 
         if (curr_hit && mode == EPromptMode.Conversation)
         {
-            if (Player.inst.GetEnergyLevel() < 0.66f)
+            if (Player.inst.GetEnergyLevel() < Constants.NEUTRAL_THRESHOLD)
             {
                 // The first correct press is swallowed and the second advances; numpress resets on
                 // each advance.
@@ -312,7 +312,7 @@ public class WordBattle : MonoBehaviour
                 kb_img.gameObject.SetActive(true);
 
                 // only show two key requirements if we need to
-                if (mode == EPromptMode.Conversation && needs_double != null && needs_double[curr_char] && Player.inst.GetEnergyLevel() < 0.66f)
+                if (mode == EPromptMode.Conversation && needs_double != null && needs_double[curr_char] && Player.inst.GetEnergyLevel() < Constants.NEUTRAL_THRESHOLD)
                 {
                     kb_timestwo.SetActive(true);
                 }
@@ -375,7 +375,7 @@ public class WordBattle : MonoBehaviour
         {
             if (mode == EPromptMode.Conversation)
             {
-                if (Player.inst.GetEnergyLevel() < 0.66f)
+                if (Player.inst.GetEnergyLevel() < Constants.NEUTRAL_THRESHOLD)
                 {
                     // Double-press letters are colored only below 0.66 energy, matching when the
                     // rule is enforced.
