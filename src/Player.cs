@@ -118,7 +118,7 @@ public class Player : MonoBehaviour
 
 		// The pointer shows only outdoors and more than 20 units from the world origin, which is
 		// treated as home.
-		var curr_show = !at_home && (transform.position.magnitude > 20);
+		var curr_show = !at_home && (transform.position.magnitude > Constants.VISIBLE_HOUSE_DISTANCE);
 
 		if (curr_show && !home_pointer.activeSelf)
 		{
@@ -159,26 +159,26 @@ public class Player : MonoBehaviour
 
 			// Recovery per second is 0.01 times mult, capped at 1: sleeping with the rug gives
 			// 0.01 * 5.3 = 0.053 per second, about 19 seconds from empty to full.
-			energy_level = Mathf.Min(energy_level + (Time.deltaTime * 0.01f * mult), 1.0f);
+			energy_level = Mathf.Min(energy_level + (Time.deltaTime * Constants.AMBIENT_ENERGY_RESTORE * mult), 1.0f);
 			return;
 		}
 
-		var mult2 = 1.0f;
+		var drain_mult = 1.0f;
 
 		if (StoreManager.inst.HasItem(StoreManager.inst.GetIndexForItem(FurnitureType.Hat)))
 		{
-			mult2 *= 0.8f;
+			drain_mult *= 0.8f;
 		}
 
 		// Drain is 0.015 per second, or 0.012 with the hat, so a full bar lasts about 67 seconds
 		// outside, or about 83 with the hat.
-		energy_level = Mathf.Max(energy_level - (Time.deltaTime * 0.015f * mult2), 0.0f);
+		energy_level = Mathf.Max(energy_level - (Time.deltaTime * Constants.AMBIENT_ENERGY_LOSS * drain_mult), 0.0f);
 
-		if (energy_level < 0.33f)
+		if (energy_level < Constants.SADNESS_THRESHOLD)
 		{
 			// Below 0.33 the screen darkens as sqrt(1 - 3 * energy): 0.33 gives about 0.1, 0.08
 			// gives 0.5, and 0 gives full black.
-			BlackOut.SetAmount(Mathf.Pow(1.0f - inst.GetEnergyLevel() * 3.0f, 0.5f));
+			BlackOut.SetAmount(Mathf.Pow(1.0f - GetEnergyLevel() * 3.0f, 0.5f));
 		}
 
 		// Max clamps the drain at exactly 0.0, so this equality test does fire once energy runs
@@ -248,10 +248,9 @@ public class Player : MonoBehaviour
 		{
 			// Velocity is speed times fixedDeltaTime: 300 * 0.02 = 6 units per second at the
 			// default 50 Hz physics step.
-			float speed = 300.0f;
 			movement = movement.normalized;
 
-			Vector3 velocity = movement * Time.fixedDeltaTime * speed;
+			Vector3 velocity = movement * Time.fixedDeltaTime * Constants.PLAYER_MOVE_SPEED;
 			// Vertical velocity is kept so gravity still acts while walking.
 			velocity.y = rb.velocity.y;
 
