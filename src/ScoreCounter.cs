@@ -49,14 +49,14 @@ public class ScoreCounter : MonoBehaviour
 	{
 		t = Mathf.Min(t, 1.0f);
 
-		double deltaValue = (b - a) * t;
+		float deltaValue = (b - a) * t;
 
 		if (b >= a)
 		{
-			return Mathf.CeilToInt((float)(a + deltaValue));
+			return Mathf.CeilToInt(a + deltaValue);
 		}
 
-		return Mathf.FloorToInt((float)(a + deltaValue));
+		return Mathf.FloorToInt(a + deltaValue);
 	}
 
 	void Update()
