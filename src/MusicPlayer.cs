@@ -18,14 +18,14 @@ public class MusicPlayer : MonoBehaviour
     {
         // Targets are 1 or -1, not 0. The losing track's volume lerps toward -1, reaches 0 quickly
         // and is clamped there.
-        float b0 = Player.inst.at_home ? 1 : -1;
-        float b1 = 1 - b0;
+        float inside_target = Player.inst.at_home ? 1 : -1;
+        float outside_target = 1 - inside_target;
 
         // Suppression aims both tracks at silence, but only for one frame, and then it clears
         // itself.
         if (suppress_this_frame) {
-            b0 = 0;
-            b1 = 0;
+            inside_target = 0;
+            outside_target = 0;
             suppress_this_frame = false;
         }
 
@@ -37,8 +37,8 @@ public class MusicPlayer : MonoBehaviour
             lowpass.cutoffFrequency = start_cutoff_freq;
         }
 
-        inside_music.volume = Mathf.Lerp(inside_music.volume, b0, Time.deltaTime * Constants.MUSIC_SWITCH_SPEED);
-        outside_music.volume = Mathf.Lerp(outside_music.volume, b1, Time.deltaTime * Constants.MUSIC_SWITCH_SPEED);
+        inside_music.volume = Mathf.Lerp(inside_music.volume, inside_target, Time.deltaTime * Constants.MUSIC_SWITCH_SPEED);
+        outside_music.volume = Mathf.Lerp(outside_music.volume, outside_target, Time.deltaTime * Constants.MUSIC_SWITCH_SPEED);
     }
 
     public void SuppressThisFrame() { suppress_this_frame = true; }
